@@ -1,0 +1,26 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class JobTests
+{
+	[Fact]
+	public void Launch_SetsTextsPricesSavedDataAndShowsTheWelcomeButtons()
+	{
+		PlayerPrefs.DeleteAll();
+		PlayerPrefs.SetInt("goldcoin", 7);
+		PlayerPrefs.SetInt("showmessage", 0);
+		var gc = Game.Launch(keepPrefs: true);
+		Assert.Equal("Store", gc.StoreText1.text);
+		Assert.Equal("Weapon", gc.MissileModeSwitch.transform.FindChild("Label").GetComponent<Text>().text);
+		Assert.Equal(new[] { 5, 10, 8, 3, 20 }, new[] { gc.BloodBuyPrice, gc.AttackBuyPrice, gc.AttackFrozenBuyPrice, gc.MissileBuyPrice, gc.ReLiveBuyPrice });
+		Assert.Equal("7", gc.goldcoinText.text);
+		Assert.False(gc.MessageToggle.GetComponent<Toggle>().isOn);
+		Assert.Equal(1, gc.WelcomeCanvas.GetComponent<CanvasGroup>().alpha);
+		Assert.False(gc.StartGameButton.activeSelf);
+
+		Game.Do("wait 3");
+		Assert.True(gc.StartGameButton.activeSelf && gc.QuitGameButton.activeSelf && gc.PlayTip.activeSelf && gc.SetupBtn.activeSelf);
+		Assert.True(gc.StartGameButton.GetComponentInChildren<ParticleSystem>().enableEmission);
+	}
+}
