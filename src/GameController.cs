@@ -2326,9 +2326,7 @@ public class GameController : MonoBehaviour
 			PlayerPrefs.SetInt("frozenattack",attackFrozen);
 			PlayerPrefs.SetInt("missile",missile);
 			
-			// The resume level is stored under the same "highlevel" key as the best level, and
-			// getAllUserData reads currentLevel from it.
-			PlayerPrefs.SetInt("highlevel",currentLevel);
+			PlayerPrefs.SetInt("currentlevel",currentLevel);
 			PlayerPrefs.SetInt("highwave",currentWave);
 			PlayerPrefs.SetInt("totalWaves",totalWaves);
 		}
@@ -2350,7 +2348,7 @@ public class GameController : MonoBehaviour
 			attack = PlayerPrefs.GetInt("attack",0);
 			attackFrozen = PlayerPrefs.GetInt("frozenattack",0);
 			missile = PlayerPrefs.GetInt("missile",0);
-			currentLevel = PlayerPrefs.GetInt("highlevel",1);
+			currentLevel = PlayerPrefs.GetInt("currentlevel",1);
 			currentWave = PlayerPrefs.GetInt("highwave",1);
 			totalWaves = PlayerPrefs.GetInt("totalWaves",3);
 			
