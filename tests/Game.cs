@@ -17,6 +17,21 @@ static class Game
 		return gc;
 	}
 
+	// In play at that level, tutorial seen, with its first wave on screen (two or more enemies
+	// from level 4).
+	public static GameController Playing(int level = 4)
+	{
+		PlayerPrefs.DeleteAll();
+		PlayerPrefs.SetInt("firstplay", 1);
+		var gc = Launch(keepPrefs: true);
+		Do("wait 2", "StartGames", "wait 1");
+		for (var i = 1; i < level; i++) Do("StartNextLevel");
+		Do("wait 9");
+		return gc;
+	}
+
+	public static int Count(string name) => System.Linq.Enumerable.Count(Engine.SceneObjects(), g => g.name == name);
+
 	public static void Do(params string[] lines)
 	{
 		foreach (var line in lines) Program.Run(line);

@@ -23,4 +23,18 @@ public class JobTests
 		Assert.True(gc.StartGameButton.activeSelf && gc.QuitGameButton.activeSelf && gc.PlayTip.activeSelf && gc.SetupBtn.activeSelf);
 		Assert.True(gc.StartGameButton.GetComponentInChildren<ParticleSystem>().enableEmission);
 	}
+
+	[Fact]
+	public void Laser_TouchedEnemiesInWeaponModeEachGetABolt()
+	{
+		var gc = Game.Playing();
+		Game.Do("AddMissile 3", "touch 1");
+		Assert.False(GameObject.FindGameObjectsWithTag("Enemy")[0].transform.FindChild("SightObj").GetComponent<MeshRenderer>().enabled);
+
+		Game.Do("toggle MissileModeSwitch", "touch 1", "touch 2", "StartMissileFire", "wait 1");
+		Assert.Equal(1, gc.missile);
+		Assert.Equal(2, Game.Count("Bolt(Clone)"));
+		Assert.Equal(2, gc.AudioListObj.GetComponent<AudioSource>().played.FindAll(s => s == "laser").Count);
+		Assert.True(gc.MissileImage.enabled);
+	}
 }
