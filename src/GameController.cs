@@ -1826,6 +1826,20 @@ public class GameController : MonoBehaviour
         }
     }
 
+    public void StartAddBlood()
+    {
+        AudioListObj.GetComponent<SoundSwitch>().PlaySoundBtn();
+        if (bloodbottle > 0 || !BloodImage.GetComponent<Image>().enabled)
+        {
+            NowAddBlood = true;
+        }
+        else
+        {
+            Debug.Log("没有可用的血瓶或补血正在冷却中！");
+            StartCoroutine(ShowMessageInfo("血瓶", "补血操作正在冷却中或血瓶数量不足！", string.Empty, "Blood bottle", "The blood is cooling or insufficient number！", string.Empty, .5f, 2f, 0));
+        }
+    }
+
     public void DontMissileFire()
     {
         AudioListObj.GetComponent<SoundSwitch>().PlaySoundBtn();

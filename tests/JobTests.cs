@@ -37,4 +37,23 @@ public class JobTests
 		Assert.Equal(2, gc.AudioListObj.GetComponent<AudioSource>().played.FindAll(s => s == "laser").Count);
 		Assert.True(gc.MissileImage.enabled);
 	}
+
+	[Fact]
+	public void BloodBottle_TheButtonAndTheAutoRefillEachUseABottle()
+	{
+		var gc = Game.Playing(1);
+		var health = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerHealth>();
+		Game.Do("GetBloodBottleProduce 3");
+		health.currentHealth = 50;
+		Game.Do("StartAddBlood");
+		Assert.Equal(2, gc.bloodbottle);
+		Assert.Equal(100, health.currentHealth);
+		Assert.True(gc.BloodImage.enabled && gc.coolTime_Blood > 0.99f);
+
+		Game.Do("wait 4");
+		health.currentHealth = 30;
+		Game.Do("wait 0.1");
+		Assert.Equal(1, gc.bloodbottle);
+		Assert.Equal(100, health.currentHealth);
+	}
 }
