@@ -665,8 +665,8 @@ public class GameController : MonoBehaviour
 				StartCoroutine(ShowMessageInfo("游戏开始","准备好面对超难对付的敌人吧！",string.Empty,"Game Start","Ready to deal with difficult enemies！",string.Empty,.5f,1f,1));
 				StartCoroutine(SpawnWaves());
 			}else{
-				StartCoroutine(ShowMessageInfo("欢迎回来","还等什么？继续战斗吧！",string.Empty,"Welcome back","To continue the fight!",string.Empty,.5f,1f,1));
 				GameOver();
+				StartCoroutine(ShowMessageInfo("欢迎回来","还等什么？继续战斗吧！",string.Empty,"Welcome back","To continue the fight!",string.Empty,.5f,1f,1));
 				
 				if(Application.systemLanguage == SystemLanguage.ChineseSimplified){
 					gameOverText.text = "继续游戏";

@@ -56,4 +56,19 @@ public class JobTests
 		Assert.Equal(1, gc.bloodbottle);
 		Assert.Equal(100, health.currentHealth);
 	}
+
+	[Fact]
+	public void Continue_SavedProgressWelcomesBackToTheContinuesPanel()
+	{
+		PlayerPrefs.DeleteAll();
+		PlayerPrefs.SetInt("firstplay", 1);
+		PlayerPrefs.SetInt("totalscore", 50);
+		var gc = Game.Launch(keepPrefs: true);
+		Game.Do("wait 2", "StartGames", "wait 2");
+		Assert.Equal("Welcome back", GameObject.Find("TitleText").GetComponent<Text>().text);
+		Assert.Equal("Continues", gc.gameOverText.text);
+		Assert.Equal(1, gc.GameOverPanel.GetComponent<CanvasGroup>().alpha);
+		Assert.Equal(110, gc.reLiveBtn.transform.localPosition.x);
+		Assert.Equal(0, GameObject.FindGameObjectsWithTag("Enemy").Length);
+	}
 }
