@@ -1,9 +1,13 @@
+using System;
+using System.IO;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Starts the example's scene on the stand-in's frame loop, as the example does.
+// Starts the example's scene on the stand-in's frame loop and types the example's commands.
 static class Game
 {
 	public static GameController Launch(bool keepPrefs = false, SystemLanguage language = SystemLanguage.English)
@@ -30,10 +34,30 @@ static class Game
 		return gc;
 	}
 
-	public static int Count(string name) => System.Linq.Enumerable.Count(Engine.SceneObjects(), g => g.name == name);
-
 	public static void Do(params string[] lines)
 	{
 		foreach (var line in lines) Program.Run(line);
 	}
+
+	public static string Output(string line)
+	{
+		var console = Console.Out;
+		var output = new StringWriter();
+		Console.SetOut(output);
+		try { Do(line); }
+		finally { Console.SetOut(console); }
+		return output.ToString();
+	}
+
+	public static GameObject[] Enemies() => GameObject.FindGameObjectsWithTag("Enemy");
+
+	public static int Count(string name) => Engine.SceneObjects().Count(g => g.name == name);
+
+	public static string Title => GameObject.Find("TitleText").GetComponent<Text>().text;
+
+	public static string Main => GameObject.Find("MainText").GetComponent<Text>().text;
+
+	public static float Alpha(GameObject panel) => panel.GetComponent<CanvasGroup>().alpha;
+
+	public static bool Selected(GameObject enemy) => enemy.transform.FindChild("SightObj").GetComponent<MeshRenderer>().enabled;
 }
