@@ -24,7 +24,6 @@ namespace UnityEngine
 		public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
 		public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
 		public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-		public static Vector3 operator *(float d, Vector3 a) => a * d;
 		public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:0.0#}, {1:0.0#}, {2:0.0#})", x + 0f, y + 0f, z + 0f);
 	}
 
@@ -157,7 +156,6 @@ namespace UnityEngine
 		public Transform transform => gameObject.transform;
 		public override string name { get => gameObject.name; set => gameObject.name = value; }
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
-		public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
 
 		internal virtual Component CloneFor(GameObject go)
 		{
@@ -299,8 +297,7 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		static System.Random rng = new System.Random();
-		public static void InitState(int seed) => rng = new System.Random(seed);
+		static readonly System.Random rng = new System.Random();
 		public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
 		public static float Range(float min, float max) => min + rng.Next(0x1000001) / (float)0x1000000 * (max - min);
 	}
@@ -308,7 +305,6 @@ namespace UnityEngine
 	public static class Mathf
 	{
 		public static int Abs(int value) => Math.Abs(value);
-		public static float Abs(float value) => Math.Abs(value);
 	}
 
 	public static class Debug

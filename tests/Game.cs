@@ -21,13 +21,20 @@ static class Game
 		return gc;
 	}
 
+	// A launch after the tutorial was seen, with that score saved.
+	public static GameController LaunchSeen(int score = 0)
+	{
+		PlayerPrefs.DeleteAll();
+		PlayerPrefs.SetInt("firstplay", 1);
+		PlayerPrefs.SetInt("totalscore", score);
+		return Launch(keepPrefs: true);
+	}
+
 	// In play at that level, tutorial seen, with its first wave on screen (two or more enemies
 	// from level 4).
 	public static GameController Playing(int level = 4)
 	{
-		PlayerPrefs.DeleteAll();
-		PlayerPrefs.SetInt("firstplay", 1);
-		var gc = Launch(keepPrefs: true);
+		var gc = LaunchSeen();
 		Do("wait 2", "StartGames", "wait 1");
 		for (var i = 1; i < level; i++) Do("StartNextLevel");
 		Do("wait 9");

@@ -51,9 +51,7 @@ public class JobTests
 	[Fact]
 	public void FreshSave_StartsWaveOneWithoutTheTutorial()
 	{
-		PlayerPrefs.DeleteAll();
-		PlayerPrefs.SetInt("firstplay", 1);
-		var gc = Game.Launch(keepPrefs: true);
+		var gc = Game.LaunchSeen();
 		Game.Do("wait 2", "StartGames", "wait 1");
 		Assert.Equal("Game Start", Game.Title);
 		Assert.Equal(0, Game.Alpha(gc.FirstTechCanvas));
@@ -64,10 +62,7 @@ public class JobTests
 	[Fact]
 	public void Continue_SavedProgressWelcomesBackToTheContinuesPanel()
 	{
-		PlayerPrefs.DeleteAll();
-		PlayerPrefs.SetInt("firstplay", 1);
-		PlayerPrefs.SetInt("totalscore", 50);
-		var gc = Game.Launch(keepPrefs: true);
+		var gc = Game.LaunchSeen(50);
 		Game.Do("wait 2", "StartGames", "wait 2");
 		Assert.Equal("Welcome back", Game.Title);
 		Assert.Equal("Continues", gc.gameOverText.text);
@@ -79,9 +74,7 @@ public class JobTests
 	[Fact]
 	public void Help_RunsTheTutorialAgain()
 	{
-		PlayerPrefs.DeleteAll();
-		PlayerPrefs.SetInt("firstplay", 1);
-		var gc = Game.Launch(keepPrefs: true);
+		var gc = Game.LaunchSeen();
 		Game.Do("wait 2", "showhelp", "wait 2");
 		Assert.Equal(1, Game.Alpha(gc.FirstTechCanvas));
 		Assert.False(gc.PlayTip.activeSelf);
