@@ -288,7 +288,7 @@ namespace UnityEngine
 
 	public static class Time
 	{
-		internal static double now, unscaledNow;
+		internal static double now;
 		public static float timeScale = 1;
 		public static float time => (float)now;
 		public static float unscaledDeltaTime => Engine.FrameTime;
@@ -400,7 +400,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			ClearScene();
-			Time.now = Time.unscaledNow = 0;
+			Time.now = 0;
 			Time.timeScale = 1;
 			HasQuit = false;
 			pendingLevel = -1;
@@ -440,12 +440,11 @@ namespace UnityEngine
 				LoadScene?.Invoke(level);
 			}
 			frameCount++;
-			Time.unscaledNow += FrameTime;
 			Time.now += Time.deltaTime;
 			Input.tap = tap;
 			var behaviours = Behaviours();
 			foreach (var b in behaviours.Where(b => !b.started)) { b.started = true; Call(b, "Start"); }
-			foreach (var b in behaviours.Where(b => b.enabled && b.gameObject.activeInHierarchy && b.started)) Call(b, "Update");
+			foreach (var b in behaviours.Where(b => b.enabled && b.gameObject.activeInHierarchy)) Call(b, "Update");
 			foreach (var r in routines.ToList())
 			{
 				if (r.stopped) continue;
