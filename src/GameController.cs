@@ -1258,6 +1258,8 @@ public class GameController : MonoBehaviour
 	    	}
         //开始下一关卡
         StartCoroutine(SpawnWaves());
+        // GameToNext had disabled the boundary.
+        startBoundActive();
 
         //保存数据
         saveAllUserData();
@@ -1781,13 +1783,13 @@ public class GameController : MonoBehaviour
     }
 
     /// <summary>
-    /// Sets the fire flag when charges are in stock or the skill is not cooling. The fire itself
+    /// Sets the fire flag when charges are in stock and the skill is not cooling. The fire itself
     /// happens in CheckSkillCold, which only runs while attack is above zero.
     /// </summary>
     public void StartSkillFire()
     {
         AudioListObj.GetComponent<SoundSwitch>().PlaySoundBtn();
-        if (attack > 0 || !SkillImage.GetComponent<Image>().enabled)
+        if (attack > 0 && !SkillImage.GetComponent<Image>().enabled)
         {
             NowFire = true;
         }
@@ -1801,7 +1803,7 @@ public class GameController : MonoBehaviour
     public void StartFrozenSkillFire()
     {
         AudioListObj.GetComponent<SoundSwitch>().PlaySoundBtn();
-        if (attackFrozen > 0 || !FrozenSkillImage.GetComponent<Image>().enabled)
+        if (attackFrozen > 0 && !FrozenSkillImage.GetComponent<Image>().enabled)
         {
             NowFireFrozen = true;
         }
@@ -1815,7 +1817,7 @@ public class GameController : MonoBehaviour
     public void StartMissileFire()
     {
         AudioListObj.GetComponent<SoundSwitch>().PlaySoundBtn();
-        if (missile > 0 || !MissileImage.GetComponent<Image>().enabled)
+        if (missile > 0 && !MissileImage.GetComponent<Image>().enabled)
         {
             NowFireMissile = true;
         }
@@ -1829,7 +1831,7 @@ public class GameController : MonoBehaviour
     public void StartAddBlood()
     {
         AudioListObj.GetComponent<SoundSwitch>().PlaySoundBtn();
-        if (bloodbottle > 0 || !BloodImage.GetComponent<Image>().enabled)
+        if (bloodbottle > 0 && !BloodImage.GetComponent<Image>().enabled)
         {
             NowAddBlood = true;
         }

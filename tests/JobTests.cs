@@ -125,6 +125,10 @@ public class JobTests
 		Assert.False(gc.SkillBtn.GetComponent<Button>().enabled);
 		Assert.Equal(110, gc.nextLevelBtn.transform.localPosition.x);
 		Assert.Equal(1000, gc.reLiveBtn.transform.localPosition.x);
+		Assert.False(GameObject.Find("Boundary1").GetComponent<BoxCollider>().enabled);
+
+		Game.Do("StartNextLevel", "wait 1");
+		Assert.True(GameObject.Find("Boundary1").GetComponent<BoxCollider>().enabled);
 	}
 
 	[Fact]
@@ -261,6 +265,10 @@ public class JobTests
 		Assert.Equal(2, Game.Count("Bolt(Clone)"));
 		Assert.Equal(2, gc.AudioListObj.GetComponent<AudioSource>().played.FindAll(s => s == "laser").Count);
 		Assert.True(gc.MissileImage.enabled);
+
+		Game.Do("StartMissileFire", "wait 0.1");
+		Assert.Equal(1, gc.missile);
+		Assert.Equal("Laser weapon is cooling or insufficient number！", Game.Main);
 	}
 
 	[Fact]

@@ -140,6 +140,10 @@ public class RuleTests
 		Assert.InRange(gc.coolTime_Blood, .66f, .72f);
 		Assert.Equal(gc.coolTime_Blood, gc.BloodImage.fillAmount);
 
+		Game.Do("StartSkillFire", "StartFrozenSkillFire", "StartAddBlood", "wait 1");
+		Assert.Equal(new[] { 1, 1, 1 }, new[] { gc.attack, gc.attackFrozen, gc.bloodbottle });
+		Assert.Equal("The blood is cooling or insufficient number！", Game.Main);
+
 		Game.Do("wait 6");
 		Assert.Equal(new[] { 0f, 0f, 0f, 0f }, new[] { gc.coolTime, gc.coolTime_Frozen, gc.coolTime_Missile, gc.coolTime_Blood });
 		Assert.False(gc.SkillImage.enabled || gc.FrozenSkillImage.enabled || gc.MissileImage.enabled || gc.BloodImage.enabled);
